@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using MetaVideoEditorEvolved.Engine;
 using mveEngine;
 using Xunit;
 
@@ -36,6 +38,18 @@ namespace MetaVideoEditorEvolved.Tests
         {
             Config.Instance.RootFolders = new List<string> { root };
             Kernel.Init();
+        }
+
+        /// <summary>
+        /// Points the stand-in provider at a new catalogue of these entries, every property ticked.
+        /// </summary>
+        public static void UseCatalogue(params Item[] entries)
+        {
+            var path = Path.Combine(NewFolder(), "catalogue.xml");
+            FileUtil.SaveXml(path, entries.ToList());
+            var provider = AddInProviderManager.Current.AddIns.Single(a => a.Name == "Catalogue (stand-in)");
+            provider.RetrieveProperty = Helper.AllProperties.ToList();
+            provider.AddIn.Options.GetType().GetProperty("CataloguePath").SetValue(provider.AddIn.Options, path);
         }
     }
 }
