@@ -13,7 +13,7 @@ namespace MetaVideoEditorEvolved
             // targets are ignored.
             Messenger.Default.Register<CloseMessage>(this, message =>
                 {
-                    if (message.WindowToClose == CloseMessage.WindowToCloseEnum.Config)
+                    if (message.WindowToClose == WindowType.ConfigWizard)
                         Close();
                 }
             );

@@ -1,4 +1,5 @@
 using MetaVideoEditorEvolved.Entity;
+using MediaItem = MetaVideoEditorEvolved.UI.Entity.MediaItemBaseEntity;
 
 namespace MetaVideoEditorEvolved.Messages
 {

@@ -11,7 +11,6 @@ using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using MetaVideoEditorEvolved.UI.Entity;
 using MetaVideoEditorEvolved.UI.Helper;
-using MetaVideoEditorEvolved.BaseMVVM;
 using System.ComponentModel;
 using MetaVideoEditorEvolved.Entity;
 using MetaVideoEditorEvolved.UI;

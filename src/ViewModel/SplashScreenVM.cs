@@ -432,7 +432,7 @@ namespace MetaVideoEditorEvolved.ViewModel
                             CreateKernelHelper().LoadLocalDataAndSaveToCache(local);
                             // Copy in kernel ui
                             local.CopyToMediaUiEntity(item);
-                            worker.ReportProgress(0, item);
+                            worker.ReportProgress(0, local);
 
                         }
                     }
