@@ -78,12 +78,12 @@ namespace MetaVideoEditorEvolved.ViewModel
         public CreateMediaFolderVM()
         {
             //Commands
-            CloseCommand = new GalaSoft.MvvmLight.Command.RelayCommand(() => GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(new Messages.CloseMessage() { WindowToClose = Messages.WindowType.CreateMediaFolderWindow }), () => bwMoveMedia != null && !bwMoveMedia.IsBusy);
+            CloseCommand = new GalaSoft.MvvmLight.CommandWpf.RelayCommand(() => GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(new Messages.CloseMessage() { WindowToClose = Messages.WindowType.CreateMediaFolderWindow }), () => bwMoveMedia != null && !bwMoveMedia.IsBusy);
             Action fireandforget = new Action(() => bwMoveMedia.RunWorkerAsync());
             // Running needs a path, at least one item and an idle worker; RunWorkerAsync throws if
             // the worker is already busy.
-            ExecuteCommand = new GalaSoft.MvvmLight.Command.RelayCommand(fireandforget, () => !string.IsNullOrEmpty(Path) && Items != null && Items.Any() && bwMoveMedia != null && !bwMoveMedia.IsBusy);
-            ChooseDirectoryCommand = new GalaSoft.MvvmLight.Command.RelayCommand(() =>
+            ExecuteCommand = new GalaSoft.MvvmLight.CommandWpf.RelayCommand(fireandforget, () => !string.IsNullOrEmpty(Path) && Items != null && Items.Any() && bwMoveMedia != null && !bwMoveMedia.IsBusy);
+            ChooseDirectoryCommand = new GalaSoft.MvvmLight.CommandWpf.RelayCommand(() =>
                 {
                     FolderBrowserDialog fld = new FolderBrowserDialog();
                     if (fld.ShowDialog() == DialogResult.OK)
