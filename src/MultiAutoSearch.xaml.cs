@@ -2,6 +2,8 @@ using GalaSoft.MvvmLight.Messaging;
 using MetaVideoEditorEvolved.Messages;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
+using MetaVideoEditorEvolved.ViewModel;
 
 namespace MetaVideoEditorEvolved
 {
@@ -29,6 +31,15 @@ namespace MetaVideoEditorEvolved
             });
             // Setting the owner keeps this window above the main window.
             Owner = Application.Current.MainWindow;
+            // Closing the window stops the search or save before its next video.
+            Closing += (sender, e) => (DataContext as MultiAutoSearchVM).ClosingCommand.Execute(null);
+        }
+
+        private void ListBox_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            var command = (DataContext as MultiAutoSearchVM).DoubleClickListBox;
+            if (command.CanExecute(null))
+                command.Execute(null);
         }
     }
 }

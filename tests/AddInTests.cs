@@ -25,7 +25,7 @@ namespace MetaVideoEditorEvolved.Tests
         {
             var manager = AddInReaderManager.Current;
             var local = manager.AddIns.Single(a => a.AddIn is LocalXmlAddIn);
-            var second = new AddInInformation { Name = "Second reader", AddIn = new SecondReader(), Index = 1, RetrieveProperty = Helper.AllProperties.ToList() };
+            var second = new AddInInformation { Name = "Second reader", AddIn = new SecondReader(), Index = 1, RetrieveProperty = mveEngine.Helper.AllProperties.ToList() };
             manager.AddIns.Add(second);
             try
             {
@@ -42,14 +42,14 @@ namespace MetaVideoEditorEvolved.Tests
 
                 Assert.Equal(new[] { second, local }, manager.AddIns.OrderBy(a => a.Index));
                 Assert.Equal(new[] { 0, 1 }, manager.AddIns.Select(a => a.Index).OrderBy(i => i));
-                Assert.Equal(Helper.AllProperties.Where(p => p != AddInProperty.Overview), local.RetrieveProperty);
+                Assert.Equal(mveEngine.Helper.AllProperties.Where(p => p != AddInProperty.Overview), local.RetrieveProperty);
                 Assert.Equal("saved", ((List<string>)second.AddIn.Options).Single());
             }
             finally
             {
                 manager.AddIns.Remove(second);
                 local.Index = 0;
-                local.RetrieveProperty = Helper.AllProperties.ToList();
+                local.RetrieveProperty = mveEngine.Helper.AllProperties.ToList();
                 manager.SaveAllConfiguration();
             }
         }
@@ -74,7 +74,7 @@ namespace MetaVideoEditorEvolved.Tests
             }
             finally
             {
-                saver.RetrieveProperty = Helper.AllProperties.ToList();
+                saver.RetrieveProperty = mveEngine.Helper.AllProperties.ToList();
             }
 
             TestLibrary.Scan(root);

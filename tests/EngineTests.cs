@@ -49,9 +49,9 @@ namespace MetaVideoEditorEvolved.Tests
             var fetched = new Item { Id = "other", Title = "New", Overview = "Plot", Genres = { "Action" }, ImagesPaths = { new Poster { Image = "a.jpg", Checked = true } } };
 
             Config.Instance.AddMissingData = false;
-            var overwritten = Helper.UpdateItem(old, fetched);
+            var overwritten = mveEngine.Helper.UpdateItem(old, fetched);
             Config.Instance.AddMissingData = true;
-            var filled = Helper.UpdateItem(old, fetched);
+            var filled = mveEngine.Helper.UpdateItem(old, fetched);
 
             Assert.Equal(new[] { "id", "path", "New", "Plot", "Action" }, new[] { overwritten.Id, overwritten.Path, overwritten.Title, overwritten.Overview, overwritten.Genres.Single() });
             Assert.Equal(new[] { "id", "Old", "Plot", "Drama" }, new[] { filled.Id, filled.Title, filled.Overview, filled.Genres.Single() });

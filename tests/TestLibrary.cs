@@ -48,7 +48,7 @@ namespace MetaVideoEditorEvolved.Tests
             var path = Path.Combine(NewFolder(), "catalogue.xml");
             FileUtil.SaveXml(path, entries.ToList());
             var provider = AddInProviderManager.Current.AddIns.Single(a => a.Name == "Catalogue (stand-in)");
-            provider.RetrieveProperty = Helper.AllProperties.ToList();
+            provider.RetrieveProperty = mveEngine.Helper.AllProperties.ToList();
             provider.AddIn.Options.GetType().GetProperty("CataloguePath").SetValue(provider.AddIn.Options, path);
         }
     }
