@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using MetaVideoEditorEvolved.Engine;
+using MetaVideoEditorEvolved.UI;
+using MetaVideoEditorEvolved.UI.Entity;
 using mveEngine;
 using Xunit;
 
@@ -38,6 +40,17 @@ namespace MetaVideoEditorEvolved.Tests
         {
             Config.Instance.RootFolders = new List<string> { root };
             Kernel.Init();
+        }
+
+        /// <summary>
+        /// Scans root and hands the kernel to the session, as the splash screen does; returns the
+        /// videos of the session's library.
+        /// </summary>
+        public static List<VideoMediaElement> Start(string root)
+        {
+            Scan(root);
+            KernelSessionManager.SessionInstance.RealKernel = Kernel.Instance;
+            return KernelSessionManager.SessionInstance.KernelUiEntity.FlatListOfMediaItems.Cast<VideoMediaElement>().ToList();
         }
 
         /// <summary>

@@ -16,20 +16,16 @@ namespace MetaVideoEditorEvolved.Tests
             var root = TestLibrary.NewFolder();
             TestLibrary.AddFile(root, "Alien/alien.mkv");
             TestLibrary.AddFile(root, "Lost/Season 1/pilot.avi");
-            TestLibrary.Scan(root);
 
-            KernelSessionManager.SessionInstance.RealKernel = Kernel.Instance;
-            var videos = KernelSessionManager.SessionInstance.KernelUiEntity.FlatListOfMediaItems.Cast<VideoMediaElement>().ToList();
+            var videos = TestLibrary.Start(root);
 
             Assert.Equal(new[] { "Alien", "Lost" }, videos.Select(v => v.Title).OrderBy(t => t));
             Assert.Equal(MediaType.Series, EntityUiHelper.RetrieveEntityType(videos.Single(v => v.Title == "Lost")));
             Assert.Equal(MediaType.Movie, EntityUiHelper.RetrieveEntityType(videos.Single(v => v.Title == "Alien")));
 
             TestLibrary.AddFile(root, "Heat/heat.mp4");
-            TestLibrary.Scan(root);
-            KernelSessionManager.SessionInstance.RealKernel = Kernel.Instance;
 
-            Assert.Contains(KernelSessionManager.SessionInstance.KernelUiEntity.FlatListOfMediaItems, v => ((VideoMediaElement)v).Title == "Heat");
+            Assert.Contains(TestLibrary.Start(root), v => v.Title == "Heat");
         }
 
         [Fact]
@@ -37,8 +33,7 @@ namespace MetaVideoEditorEvolved.Tests
         {
             foreach (var file in Directory.GetFiles(ApplicationPaths.AppCachePath))
                 File.Delete(file);
-            TestLibrary.Scan(TestLibrary.NewFolder());
-            KernelSessionManager.SessionInstance.RealKernel = Kernel.Instance;
+            TestLibrary.Start(TestLibrary.NewFolder());
             var cache = KernelSessionManager.SessionInstance.KernelUiEntity.Cache;
 
             Assert.NotEqual(cache.SupportedVersion, cache.DetectedVersion);
