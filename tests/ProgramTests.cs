@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -17,6 +18,25 @@ namespace MetaVideoEditorEvolved.Tests
     public class ProgramTests
     {
         readonly KernelHelper kernelHelper = new KernelHelper();
+
+        /// <summary>
+        /// Runs what is posted one at a time, in order, as the UI thread does with a background
+        /// worker's reports.
+        /// </summary>
+        sealed class SerialContext : SynchronizationContext
+        {
+            readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
+
+            public SerialContext()
+            {
+                new Thread(() => { foreach (var action in queue.GetConsumingEnumerable()) action(); }) { IsBackground = true }.Start();
+            }
+
+            public override void Post(SendOrPostCallback callback, object state)
+            {
+                queue.Add(() => callback(state));
+            }
+        }
 
         static string CacheFile(VideoMediaElement video)
         {
@@ -100,6 +120,7 @@ namespace MetaVideoEditorEvolved.Tests
             TestLibrary.AddFile(root, "Zzyzx/zzyzx.mkv");
             var videos = TestLibrary.Start(root);
             TestLibrary.UseCatalogue(new Item { Id = "7", Title = "Alien", Year = "1979", Genres = { "Sci-Fi" } });
+            SynchronizationContext.SetSynchronizationContext(new SerialContext());
 
             var search = new MultiAutoSearchVM(videos.Cast<MediaItemBaseEntity>().ToList(), false);
             SpinWait.SpinUntil(() => search.ProgressValue == "2/2", 10000);
@@ -115,6 +136,7 @@ namespace MetaVideoEditorEvolved.Tests
             var save = new MultiAutoSearchVM(new List<MediaItemBaseEntity> { alien }, true);
             SpinWait.SpinUntil(() => save.ProgressValue == "1/1", 10000);
             Config.Instance.UseGenreMapping = false;
+            SynchronizationContext.SetSynchronizationContext(null);
 
             var saved = FileUtil.LoadXml<Item>(Path.Combine(root, "Alien", "metadata.xml"));
             Assert.Equal("1979", saved.Year);
