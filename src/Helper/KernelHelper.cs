@@ -75,7 +75,8 @@ namespace MetaVideoEditorEvolved.Helper
         /// </summary>
         public void ClearCache()
         {
-            foreach (var file in Directory.GetFiles(ApplicationPaths.AppCachePath).Where(f => f != Kernel.CacheVersionPath))
+            var versionFile = Kernel.CacheVersionPath;
+            foreach (var file in Directory.GetFiles(ApplicationPaths.AppCachePath).Where(f => f != versionFile))
                 File.Delete(file);
         }
 
