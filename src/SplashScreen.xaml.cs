@@ -65,9 +65,16 @@ namespace MetaVideoEditorEvolved
                     // Close is marshalled back to the UI thread once it returns.
                     Action waiter = () =>
                         {
-                            action();
-                            // Close runs only if the action returns normally; an exception in it
-                            // leaves the window open.
+                            try
+                            {
+                                action();
+                            }
+                            catch (Exception ex)
+                            {
+                                // A failed action is shown, then the window closes as after a
+                                // normal return.
+                                Dispatcher.Invoke(new Action(() => MessageBox.Show(ex.ToString(), "Error", MessageBoxButton.OK, MessageBoxImage.Error)));
+                            }
                             Dispatcher.Invoke(new Action(() => Close()));
                         };
                     waiter.BeginInvoke(null, null);
