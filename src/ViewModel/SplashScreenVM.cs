@@ -246,8 +246,7 @@ namespace MetaVideoEditorEvolved.ViewModel
                 if (e.ProgressPercentage!=100)
                 {
                     Steps = 50;
-                    // Casts UserState to Item; during a rebuild an item whose cache load fails
-                    // reports a null or earlier Item, which this cast would not handle as a title.
+                    // Casts UserState to Item: during a rebuild each video reports its engine item.
                     StatusText = string.Format(CreateKernelHelper().GetString("CreateCache"), ((Item)e.UserState).Title + " " + LoadedItemCache.ToString(System.Globalization.CultureInfo.InvariantCulture) + "/" + UiKernel.FlatListOfMediaItems.Count.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 }
                 else
@@ -418,10 +417,9 @@ namespace MetaVideoEditorEvolved.ViewModel
                             }
                             finally
                             {
-                                // Reports the last successfully read cache object; it is null
-                                // until the first read succeeds and keeps the earlier item if this
-                                // one fails.
-                                worker.ReportProgress(0, cache);
+                                // Reports this video's engine item, so its title shows even when
+                                // its cache could not be read.
+                                worker.ReportProgress(0, mveEngine.Kernel.Instance.ItemCollection.FindById(item.Id.ToString()));
                             }
                         }
                         else // Just add it
