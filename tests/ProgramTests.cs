@@ -118,14 +118,15 @@ namespace MetaVideoEditorEvolved.Tests
             var root = TestLibrary.NewFolder();
             TestLibrary.AddFile(root, "Alien/alien.mkv");
             TestLibrary.AddFile(root, "Zzyzx/zzyzx.mkv");
+            TestLibrary.AddFile(root, "Gone/gone.mkv");
             var videos = TestLibrary.Start(root);
             TestLibrary.UseCatalogue(new Item { Id = "7", Title = "Alien", Year = "1979", Genres = { "Sci-Fi" } });
             SynchronizationContext.SetSynchronizationContext(new SerialContext());
 
             var search = new MultiAutoSearchVM(videos.Cast<MediaItemBaseEntity>().ToList(), false);
-            SpinWait.SpinUntil(() => search.ProgressValue == "2/2", 10000);
+            SpinWait.SpinUntil(() => search.ProgressValue == "3/3", 10000);
 
-            Assert.Equal("2/2", search.ProgressValue);
+            Assert.Equal("3/3", search.ProgressValue);
             Assert.Equal(ActionStatus.Success, search.Items.Single(i => i.Item.Title == "Alien").Status);
             Assert.Equal(ActionStatus.Error, search.Items.Single(i => i.Item.Title == "Zzyzx").Status);
             var alien = videos.Single(v => v.Title == "Alien");
@@ -133,14 +134,17 @@ namespace MetaVideoEditorEvolved.Tests
 
             Config.Instance.UseGenreMapping = true;
             GenresMappingManager.mappingTable = new GenresMapping { GenreMapping = new[] { new GenresMappingGenreMapping { Original = "Sci-Fi", Mapped = "Science Fiction", VideoType = "All" } } };
-            var save = new MultiAutoSearchVM(new List<MediaItemBaseEntity> { alien }, true);
-            SpinWait.SpinUntil(() => save.ProgressValue == "1/1", 10000);
+            var gone = videos.Single(v => v.Title == "Gone");
+            Directory.Delete(Path.Combine(root, "Gone"), true);
+            var save = new MultiAutoSearchVM(new List<MediaItemBaseEntity> { gone, alien }, true);
+            SpinWait.SpinUntil(() => save.ProgressValue == "2/2", 10000);
             Config.Instance.UseGenreMapping = false;
             SynchronizationContext.SetSynchronizationContext(null);
 
             var saved = FileUtil.LoadXml<Item>(Path.Combine(root, "Alien", "metadata.xml"));
             Assert.Equal("1979", saved.Year);
             Assert.Equal(new[] { "Science Fiction" }, saved.Genres);
+            Assert.Equal(new[] { ActionStatus.Error, ActionStatus.Success }, save.Items.Select(i => i.Status).ToArray());
             Assert.False(alien.HasChanged);
             Assert.False(File.Exists(Path.Combine(root, "Zzyzx", "metadata.xml")));
         }

@@ -51,7 +51,13 @@ namespace MetaVideoEditorEvolved.ViewModel
             // messages are updated here rather than in DoWork.
             bwAutoSearch.ProgressChanged += new ProgressChangedEventHandler((o, args) =>
                 {
-                    if (!isSaveAction)
+                    object[] failure = args.UserState as object[];
+                    if (failure != null && failure[1] is Exception)
+                    {
+                        // A video that failed in DoWork is marked as an error.
+                        (failure[0] as MultiAutoSearchItem).Status = ActionStatus.Error;
+                    }
+                    else if (!isSaveAction)
                     {
                         // In search mode UserState is an object array: the MultiAutoSearchItem
                         // first, the engine Item second, matching the ReportProgress call below.
@@ -92,30 +98,40 @@ namespace MetaVideoEditorEvolved.ViewModel
                     {
                         break;
                     }
-                    if (!isSaveAction)
+                    try
                     {
-                        var searchEngineItem = CreateKernelHelper().AutoSearchMediaItem(element.Item);
-                        // The search result is synced into the engine before it is copied back to
-                        // the UI entity in ProgressChanged.
-                        CreateKernelHelper().SyncItemToEngine(searchEngineItem);
-                        element.Item.DataState = searchEngineItem.DataState;
-                        bwAutoSearch.ReportProgress(0, new object[] { element, searchEngineItem });
-                    }
-                    else
-                    {
-                        var itemChanged = KernelSessionManager.SessionInstance.RealKernel.ItemCollection.ItemsList.First(i => i.Id == element.Item.Id.ToString());
-                        // Only posters the user touched are copied to the engine item, so
-                        // untouched image selections stay as they are.
-                        var postersDirty = element.Item.Posters.Where(p => p.IsDirty == true);
-                        foreach (var poster in postersDirty)
+                        if (!isSaveAction)
                         {
-                            // First throws if the engine item has no image path matching this
-                            // poster.
-                            itemChanged.ImagesPaths.First(p => p.Image == poster.Image).Checked = poster.Checked;
+                            var searchEngineItem = CreateKernelHelper().AutoSearchMediaItem(element.Item);
+                            // The search result is synced into the engine before it is copied back to
+                            // the UI entity in ProgressChanged.
+                            CreateKernelHelper().SyncItemToEngine(searchEngineItem);
+                            element.Item.DataState = searchEngineItem.DataState;
+                            bwAutoSearch.ReportProgress(0, new object[] { element, searchEngineItem });
                         }
-                        CreateKernelHelper().SaveItem(element.Item);
-                        // In save mode UserState is just the MultiAutoSearchItem.
-                        bwAutoSearch.ReportProgress(0, element);
+                        else
+                        {
+                            var itemChanged = KernelSessionManager.SessionInstance.RealKernel.ItemCollection.ItemsList.First(i => i.Id == element.Item.Id.ToString());
+                            // Only posters the user touched are copied to the engine item, so
+                            // untouched image selections stay as they are.
+                            var postersDirty = element.Item.Posters.Where(p => p.IsDirty == true);
+                            foreach (var poster in postersDirty)
+                            {
+                                // First throws if the engine item has no image path matching this
+                                // poster.
+                                itemChanged.ImagesPaths.First(p => p.Image == poster.Image).Checked = poster.Checked;
+                            }
+                            CreateKernelHelper().SaveItem(element.Item);
+                            // In save mode UserState is just the MultiAutoSearchItem.
+                            bwAutoSearch.ReportProgress(0, element);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        // A video that fails is traced and reported with its error; the batch goes
+                        // on with the next video.
+                        Tracer.TracerInstance.TraceError("Error in the automatic search or save of " + element.Item.Title, ex);
+                        bwAutoSearch.ReportProgress(0, new object[] { element, ex });
                     }
                 }
             });
