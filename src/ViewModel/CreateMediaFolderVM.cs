@@ -102,6 +102,12 @@ namespace MetaVideoEditorEvolved.ViewModel
                          helper.CreateMediaFolder(cre);
 	                }                    
             });
+            // A failure stops the run at that video; the user is shown the error.
+            bwMoveMedia.RunWorkerCompleted += new RunWorkerCompletedEventHandler((s, e) =>
+                {
+                    if (e.Error != null)
+                        MessageBox.Show(e.Error.ToString(), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                });
         }
 
         #endregion
