@@ -100,16 +100,20 @@ namespace MetaVideoEditorEvolved.Tests
             var root = TestLibrary.NewFolder();
             TestLibrary.AddFile(root, "Alien.mkv");
             TestLibrary.AddFile(root, "Alien.en.srt");
+            TestLibrary.AddFile(root, "Alien.Resurrection.mkv");
             TestLibrary.AddFile(root, "Heat.avi");
             var vm = new CreateMediaFolderVM { Path = root };
+            // In the order Windows lists them, the shorter name first.
+            vm.Items = new System.Collections.ObjectModel.ObservableCollection<CreateMediaFolderItem>(vm.Items.OrderBy(i => i.FilePath, StringComparer.OrdinalIgnoreCase));
 
             vm.ExecuteCommand.Execute(null);
             SpinWait.SpinUntil(() => vm.CloseCommand.CanExecute(null), 10000);
 
-            Assert.Equal(2, vm.Items.Count);
+            Assert.Equal(3, vm.Items.Count);
             Assert.Empty(Directory.GetFiles(root));
             Assert.Equal(new[] { "Alien.en.srt", "Alien.mkv" }, Directory.GetFiles(Path.Combine(root, "Alien")).Select(Path.GetFileName).OrderBy(n => n));
             Assert.True(File.Exists(Path.Combine(root, "Heat", "Heat.avi")));
+            Assert.True(File.Exists(Path.Combine(root, "Alien.Resurrection", "Alien.Resurrection.mkv")));
         }
 
         [Fact]

@@ -25,13 +25,15 @@ namespace MetaVideoEditorEvolved.Helper
 
         /// <summary>
         /// Makes a folder named after the video and moves in the video and its companions, the
-        /// files of the same name with other extensions (movie.srt, movie.en.srt).
+        /// files of the same name with other extensions (movie.srt, movie.en.srt). A file that
+        /// starts with the name of a longer-named video (movie.2.mkv, movie.2.srt) is that one's.
         /// </summary>
         public void CreateMediaFolder(CreateMediaFolderItem item)
         {
             var name = Path.GetFileNameWithoutExtension(item.FilePath);
+            var longerNames = GetMediaFolder().Select(video => Path.GetFileNameWithoutExtension(video.FilePath)).Where(other => other.Length > name.Length).ToList();
             var folder = Directory.CreateDirectory(Path.Combine(path, name)).FullName;
-            foreach (var file in Directory.GetFiles(path, name + ".*"))
+            foreach (var file in Directory.GetFiles(path, name + ".*").Where(file => !longerNames.Any(other => Path.GetFileName(file).StartsWith(other + "."))))
                 File.Move(file, Path.Combine(folder, Path.GetFileName(file)));
         }
     }
