@@ -31,9 +31,10 @@ namespace MetaVideoEditorEvolved.Helper
         public void CreateMediaFolder(CreateMediaFolderItem item)
         {
             var name = Path.GetFileNameWithoutExtension(item.FilePath);
-            var longerNames = GetMediaFolder().Select(video => Path.GetFileNameWithoutExtension(video.FilePath)).Where(other => other.Length > name.Length).ToList();
+            var files = Directory.GetFiles(path, name + ".*");
+            var longerNames = files.Where(FileUtil.IsVideo).Select(Path.GetFileNameWithoutExtension).Where(other => other.Length > name.Length).ToList();
             var folder = Directory.CreateDirectory(Path.Combine(path, name)).FullName;
-            foreach (var file in Directory.GetFiles(path, name + ".*").Where(file => !longerNames.Any(other => Path.GetFileName(file).StartsWith(other + "."))))
+            foreach (var file in files.Where(file => !longerNames.Any(other => Path.GetFileName(file).StartsWith(other + "."))))
                 File.Move(file, Path.Combine(folder, Path.GetFileName(file)));
         }
     }
