@@ -30,7 +30,7 @@ namespace MetaVideoEditorEvolved.ViewModel
             SearchCommand = new RelayCommand(() => new Search { DataContext = new SearchVM(SelectedVideo) }.ShowDialog(), () => SelectedVideo != null);
             AutoSearchCommand = new RelayCommand(() => ShowMultiAutoSearch(false));
             SaveCommand = new RelayCommand(() => ShowMultiAutoSearch(true));
-            RebuildCommand = new RelayCommand(() => new SplahScreen(true).ShowDialog());
+            RebuildCommand = new RelayCommand(() => new SplashScreen(true).ShowDialog());
             SettingsCommand = new RelayCommand(() =>
             {
                 var settings = new SettingsWindowVM();

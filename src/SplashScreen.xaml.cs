@@ -8,7 +8,7 @@ namespace MetaVideoEditorEvolved
     /// <summary>
     /// Logique d'interaction pour SplashScreen.xaml
     /// </summary>
-    public partial class SplahScreen : Window
+    public partial class SplashScreen : Window
     {
         private bool isRebuild;
         private SplashScreenVM vm;
@@ -17,14 +17,14 @@ namespace MetaVideoEditorEvolved
         /// isRebuild is still false here, so this view model is built as if no rebuild was
         /// requested.
         /// </summary>
-        public SplahScreen()
+        public SplashScreen()
         {
             InitializeComponent();
             vm = new SplashScreenVM(isRebuild);
             this.DataContext = vm;
         }
 
-        public SplahScreen( bool isRebuild)
+        public SplashScreen( bool isRebuild)
             : this()
         {
             this.isRebuild = isRebuild;
