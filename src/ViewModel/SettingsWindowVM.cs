@@ -52,7 +52,7 @@ namespace MetaVideoEditorEvolved.ViewModel
         private bool isActivateDebug;
         private bool isOnlyAddMissingData;
         private bool isSaveWindowGeometry;
-        private bool canUseColorsInTheThree;
+        private bool canUseColorsInTheTree;
         private bool enableMoviesRenaming;
         private bool enableSeriesRenaming;
         private bool enableSeasonsRenaming;
@@ -109,7 +109,7 @@ namespace MetaVideoEditorEvolved.ViewModel
             this.NumberBackdropChoiceSelected = Config.Instance.MaxBdSaved;
             this.BackgroundDisplaySelected = Config.Instance.Background;
             this.IsSaveWindowGeometry = Config.Instance.FullscreenMode;
-            this.CanUseColorsInTheThree = Config.Instance.UseTreeColor;
+            this.CanUseColorsInTheTree = Config.Instance.UseTreeColor;
             this.EnableEpisodeRenaming = Config.Instance.RenameEpisodes;
             this.EnableMoviesRenaming = Config.Instance.RenameMovies;
             this.EnableSeasonsRenaming = Config.Instance.RenameSeasons;
@@ -505,19 +505,19 @@ namespace MetaVideoEditorEvolved.ViewModel
         }
 
         /// <summary>
-        /// Gets the state of the colors in the three
+        /// Gets the state of the colors in the tree
         /// </summary>
-        public bool CanUseColorsInTheThree
+        public bool CanUseColorsInTheTree
         {
             get
             {
-                return canUseColorsInTheThree;
+                return canUseColorsInTheTree;
             }
 
             set
             {
-                canUseColorsInTheThree = value;
-                RaisePropertyChanged("CanUseColorsInTheThree");
+                canUseColorsInTheTree = value;
+                RaisePropertyChanged("CanUseColorsInTheTree");
             }
         }
 
@@ -1245,7 +1245,7 @@ namespace MetaVideoEditorEvolved.ViewModel
                         Config.Instance.MaxBdSaved = this.NumberBackdropChoiceSelected;
                         Config.Instance.Background = this.BackgroundDisplaySelected;
                         Config.Instance.FullscreenMode = this.IsSaveWindowGeometry;
-                        Config.Instance.UseTreeColor = this.CanUseColorsInTheThree;
+                        Config.Instance.UseTreeColor = this.CanUseColorsInTheTree;
                         Config.Instance.RenameEpisodes = this.EnableEpisodeRenaming;
                         Config.Instance.RenameMovies = this.EnableMoviesRenaming;
                         Config.Instance.RenameSeasons = this.EnableSeasonsRenaming;
