@@ -413,7 +413,7 @@ namespace MetaVideoEditorEvolved.ViewModel
             // A new list is returned on every read. The values are backdrop widths, and 0 is the
             // first choice. The value read from Config in the constructor may be missing from this
             // list.
-            get { return new List<int>(9) { 0, 200, 400, 600, 800, 1000, 1200, 1600, 2000 }; }
+            get { return new List<int> { 0, 200, 400, 600, 800, 1000, 1200, 1600, 2000 }; }
         }
 
         /// <summary>
@@ -438,9 +438,8 @@ namespace MetaVideoEditorEvolved.ViewModel
         /// </summary>
         public List<int> NumberBackdropChoices
         {
-            // A new list is returned on every read. 1000 is the last choice, after 0 to 10. The
-            // capacity argument only presets storage and does not limit the content.
-            get { return new List<int>(14) { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 1000 }; }
+            // A new list is returned on every read. 1000 is the last choice, after 0 to 10.
+            get { return new List<int> { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 1000 }; }
         }
 
         /// <summary>
@@ -467,7 +466,7 @@ namespace MetaVideoEditorEvolved.ViewModel
         {
             // These two strings are the only background choices the combo box offers. Whatever
             // string is selected is written to Config.Background unchanged.
-            get { return new List<string>(2) { "wmc", "grey" }; }
+            get { return new List<string> { "wmc", "grey" }; }
         }
 
         /// <summary>
