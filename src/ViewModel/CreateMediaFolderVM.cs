@@ -79,7 +79,7 @@ namespace MetaVideoEditorEvolved.ViewModel
         {
             //Commands
             CloseCommand = new GalaSoft.MvvmLight.CommandWpf.RelayCommand(() => GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(new Messages.CloseMessage() { WindowToClose = Messages.WindowType.CreateMediaFolderWindow }), () => bwMoveMedia != null && !bwMoveMedia.IsBusy);
-            Action fireandforget = new Action(() => bwMoveMedia.RunWorkerAsync());
+            Action fireandforget = () => bwMoveMedia.RunWorkerAsync();
             // Running needs a path, at least one item and an idle worker; RunWorkerAsync throws if
             // the worker is already busy.
             ExecuteCommand = new GalaSoft.MvvmLight.CommandWpf.RelayCommand(fireandforget, () => !string.IsNullOrEmpty(Path) && Items != null && Items.Any() && bwMoveMedia != null && !bwMoveMedia.IsBusy);
@@ -93,7 +93,7 @@ namespace MetaVideoEditorEvolved.ViewModel
             // The list of known folders starts from the configured root folders.
             folderMediaList = new ObservableCollection<string>(mveEngine.Config.Instance.RootFolders);
 
-            bwMoveMedia.DoWork += new DoWorkEventHandler((s, e) =>
+            bwMoveMedia.DoWork += (s, e) =>
                 {                    
                     // Runs on a worker thread over the Items collection current at that time, one
                     // folder per media item.
@@ -101,13 +101,13 @@ namespace MetaVideoEditorEvolved.ViewModel
 	                {
                          helper.CreateMediaFolder(cre);
 	                }                    
-            });
+            };
             // A failure stops the run at that video; the user is shown the error.
-            bwMoveMedia.RunWorkerCompleted += new RunWorkerCompletedEventHandler((s, e) =>
+            bwMoveMedia.RunWorkerCompleted += (s, e) =>
                 {
                     if (e.Error != null)
                         MessageBox.Show(e.Error.ToString(), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                });
+                };
         }
 
         #endregion

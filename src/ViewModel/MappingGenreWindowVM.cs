@@ -59,7 +59,7 @@ namespace MetaVideoEditorEvolved.ViewModel
 
             // Re-saves every video in the session so the current genre mappings are applied to all
             // of them; non-video entries are skipped.
-            var syncAction = new System.Action(() =>
+            Action syncAction = () =>
             {
                 KernelHelper kernelHelper = new KernelHelper();
                 foreach (var mediaItemBase in KernelSessionManager.SessionInstance.KernelUiEntity.FlatListOfMediaItems)
@@ -70,7 +70,7 @@ namespace MetaVideoEditorEvolved.ViewModel
                         kernelHelper.SaveItem(video);
                     }
                 }
-            });
+            };
             syncGenresCommand = new RelayCommand(() =>
             {
                 var waitingWindow = new WaitingWindow(syncAction,

@@ -43,13 +43,13 @@ namespace MetaVideoEditorEvolved.ViewModel
            bwAutoSearch.WorkerSupportsCancellation = true;
             bwAutoSearch.WorkerReportsProgress = true;
             // IsComplete turns true on normal finish and on cancel alike.
-            bwAutoSearch.RunWorkerCompleted += new RunWorkerCompletedEventHandler((o1, args1) => 
+            bwAutoSearch.RunWorkerCompleted += (o1, args1) =>
                 {
                     IsComplete = true;
-                });
+                };
             // ProgressChanged runs on the thread that started the worker, so UI entities and
             // messages are updated here rather than in DoWork.
-            bwAutoSearch.ProgressChanged += new ProgressChangedEventHandler((o, args) =>
+            bwAutoSearch.ProgressChanged += (o, args) =>
                 {
                     object[] failure = args.UserState as object[];
                     if (failure != null && failure[1] is Exception)
@@ -87,8 +87,8 @@ namespace MetaVideoEditorEvolved.ViewModel
                     }
                     // One step per processed video; for example, 3 of 10 videos done shows "3/10".
                     ProgressBarValue += 1;
-              });
-            bwAutoSearch.DoWork +=new DoWorkEventHandler((s, e) =>
+              };
+            bwAutoSearch.DoWork += (s, e) =>
             {
                 // Cancellation is checked once per video, so the video in progress still finishes
                 // before the loop stops.
@@ -134,11 +134,11 @@ namespace MetaVideoEditorEvolved.ViewModel
                         bwAutoSearch.ReportProgress(0, new object[] { element, ex });
                     }
                 }
-            });
+            };
             CloseCommand = new RelayCommand(() => Messenger.Default.Send(new CloseMessage { WindowToClose = WindowType.MultiAutoSearch }));
             // Opens a manual search for the selected video; after the dialog closes, any change
             // marks it as successful.
-            DoubleClickListBox = new RelayCommand(new System.Action(() => 
+            DoubleClickListBox = new RelayCommand(() =>
                 {
                     Search search = new Search { DataContext = new SearchVM(SelectedItem.Item) };
                     search.ShowDialog();
@@ -146,7 +146,7 @@ namespace MetaVideoEditorEvolved.ViewModel
                     {
                         SelectedItem.Status = ActionStatus.Success;
                     }
-                }),()=>
+                },()=>
                     {
                         // Manual search is offered only in search mode and only with an item
                         // selected.

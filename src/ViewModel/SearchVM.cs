@@ -45,7 +45,7 @@ namespace MetaVideoEditorEvolved.ViewModel
                  return !string.IsNullOrEmpty(TitleSearch);
             }
                               );
-            Action searchAction = new System.Action(() =>
+            Action searchAction = () =>
             {
                 mveEngine.Item criteria = new mveEngine.Item() { Title = TitleSearch };
                 if (item is VideoMediaElement)
@@ -54,14 +54,14 @@ namespace MetaVideoEditorEvolved.ViewModel
                 }
                 var possibleItems = ProvidersUtil.FindPossible(criteria);
                 SearchResults = new ObservableCollection<ManualSearchResultItem>(possibleItems.Select(i => new ManualSearchResultItem { ResultItem = i, IsChecked = false }));
-            });
+            };
 
             // The first search runs at construction; ShowDialog blocks until it ends, so results
             // exist before the window appears.
             var waitingWindow = new WaitingWindow(searchAction, string.Empty);
             waitingWindow.ShowDialog();
 
-            ConfirmResultCommand = new RelayCommand(new Action(() =>
+            ConfirmResultCommand = new RelayCommand(() =>
                 {
                     // Every checked result is fetched and merged into the engine copy of the item
                     // in one update.
@@ -82,7 +82,7 @@ namespace MetaVideoEditorEvolved.ViewModel
                             currentItem.HasChanged = true;
                         }));
                     Messenger.Default.Send(new CloseMessage { WindowToClose = WindowType.Search });
-                })
+                }
                                      ,
                 () =>
                         {
@@ -97,7 +97,7 @@ namespace MetaVideoEditorEvolved.ViewModel
         /// </summary>
         public void UpdateItemSelected()
         {
-            var waitingWindow = new WaitingWindow(new System.Action(() => {
+            var waitingWindow = new WaitingWindow(() => {
                     var fetched = ProvidersUtil.Fetch(searchResultSelected.ResultItem);
                     var oldItem = KernelSessionManager.SessionInstance.RealKernel.ItemCollection.ItemsList.First(media => media.Id == currentItem.Id.ToString());
                     var newItem = mveEngine.Helper.UpdateItem(oldItem, fetched);
@@ -108,7 +108,7 @@ namespace MetaVideoEditorEvolved.ViewModel
                             currentItem.IsCheckedForUpdate = true;
                             currentItem.HasChanged = true;
                         }));
-                }),string.Empty);
+                },string.Empty);
                 waitingWindow.ShowDialog();
         }
 
@@ -168,7 +168,7 @@ namespace MetaVideoEditorEvolved.ViewModel
         /// </summary>
         public void SearchMedia()
         {
-            var waitingWindowSearch = new WaitingWindow(new System.Action(() =>
+            var waitingWindowSearch = new WaitingWindow(() =>
             {
                 mveEngine.Item criteria = new mveEngine.Item() { Title = TitleSearch };
                 if (currentItem is VideoMediaElement)
@@ -177,7 +177,7 @@ namespace MetaVideoEditorEvolved.ViewModel
                 }
                 var possibleItems = ProvidersUtil.FindPossible(criteria);
                 SearchResults = new ObservableCollection<ManualSearchResultItem>(possibleItems.Select(i => new ManualSearchResultItem { ResultItem = i, IsChecked = false }));
-            }), string.Empty);
+            }, string.Empty);
             waitingWindowSearch.ShowDialog();
         }
     }
