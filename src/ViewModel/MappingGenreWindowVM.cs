@@ -39,7 +39,7 @@ namespace MetaVideoEditorEvolved.ViewModel
         {
             // Works on a separate list sorted by Original, so edits stay local until save replaces
             // the shared array.
-            genresMapping = GenresMappingManager.mappingTable.GenreMapping.ToList().OrderBy(g => g.Original).ToList();
+            genresMapping = GenresMappingManager.mappingTable.GenreMapping.OrderBy(g => g.Original).ToList();
             saveCommand = new RelayCommand(() => {
                 var rule = new ValidationRules.MappingGenreValidation();
                 // Every mapping must pass MappingGenreValidation; a single invalid row blocks the
