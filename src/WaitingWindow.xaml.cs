@@ -13,7 +13,7 @@ namespace MetaVideoEditorEvolved
     public partial class WaitingWindow : Window, INotifyPropertyChanged
     {
         #region Attributes
-        private string action;
+        private string actionName;
         #endregion
 
         #region Properties
@@ -23,10 +23,10 @@ namespace MetaVideoEditorEvolved
         /// </summary>
         public String Action
         {
-            get { return action; }
+            get { return actionName; }
             set
             {
-                action = value;
+                actionName = value;
                 OnPropertyChanged("Action");
             }
         }
@@ -57,7 +57,7 @@ namespace MetaVideoEditorEvolved
         {
             // Sets the field directly because the window is not yet its own DataContext, so no
             // binding listens before Loaded.
-            this.action = actionName;
+            this.actionName = actionName;
             this.Loaded += (o, args) =>
                 {
                     DataContext = this;
